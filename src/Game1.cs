@@ -18,7 +18,7 @@ namespace WindowsGame6
         Texture2D koopa;
         Color color = Color.White;
         Color color2 = Color.White;
-        Rectangle strt = new Rectangle(250, 380, 250, 50);
+        Rectangle strt = new Rectangle(250, 400, 250, 50);
         /// <summary>
         /// Board state per slot: 1 is a left-team figure, 2 a right-team figure, 0 the single gap.
         /// Always exactly one 0 while play runs.
@@ -84,6 +84,7 @@ namespace WindowsGame6
 
         protected override void LoadContent()
         {
+            if (spriteBatch != null) spriteBatch.Dispose();
             spriteBatch = new SpriteBatch(GraphicsDevice);
             fondo = Content.Load<Texture2D>("fondo");
 
@@ -183,12 +184,11 @@ namespace WindowsGame6
 
 
                 #region turnos
-                // Jump checks read arr[onclic + 2] or arr[onclic - 2] and can run past either end
-                // of the array; the empty catch swallows that so the click is simply ignored, but
-                // it also skips base.Update for that frame.
+                // Step and jump checks stop at the ends of the array, so a press on a figure that
+                // can't move is simply ignored and the timer keeps running.
                 try
                 {
-                    if (mouse.LeftButton == ButtonState.Pressed)
+                    if (mouse.LeftButton == ButtonState.Pressed && inicia == false)
                     {
 
                         int onclic = clicEn(mouse.X, mouse.Y);
@@ -197,13 +197,13 @@ namespace WindowsGame6
                         // jump over one figure into the gap beyond.
                         if (onclic >= 0 && arr[onclic] == 1)
                         {
-                            if (arr[onclic + 1] == 0)
+                            if (onclic + 1 < 7 && arr[onclic + 1] == 0)
                             {
                                 color = Color.Red;
                                 arr[onclic] = 0;
                                 arr[onclic + 1] = 1;
                             }
-                            else if (arr[onclic + 2] == 0)
+                            else if (onclic + 2 < 7 && arr[onclic + 2] == 0)
                             {
                                 color = Color.Red;
                                 arr[onclic] = 0;
@@ -217,14 +217,14 @@ namespace WindowsGame6
                             onclic = clicEn(mouse.X, mouse.Y);
                             if (onclic >= 0 && arr[onclic] == 2)
                             {
-                                if (arr[onclic - 1] == 0)
+                                if (onclic - 1 >= 0 && arr[onclic - 1] == 0)
                                 {
                                     color2 = Color.Blue;
                                     arr[onclic] = 0;
                                     arr[onclic - 1] = 2;
                                 }
 
-                                else if (arr[onclic - 2] == 0)
+                                else if (onclic - 2 >= 0 && arr[onclic - 2] == 0)
                                 {
                                     color2 = Color.Blue;
                                     arr[onclic] = 0;

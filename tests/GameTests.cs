@@ -22,8 +22,11 @@ public class GameTests
         {
             Assert.True(Get<bool>(game, "inicia"));
             Assert.Equal(0, Get<double>(game, "tiempo"));
+            // A press on the hidden board moves nothing; the start button lies clear of its slots.
+            Press(game, 290, 385);
             Press(game, 375, 405);
             Assert.False(Get<bool>(game, "inicia"));
+            Assert.Equal(Board, Get<int[]>(game, "arr"));
             Assert.True(Get<double>(game, "tiempo") > 0);
         });
     }
