@@ -161,8 +161,8 @@ namespace WindowsGame6
 
             if (mouse.LeftButton == ButtonState.Pressed)
             {
-                int resetOn = clicagain(mouse.X, mouse.Y);
-                if (resetOn == 1)
+                int againOn = clicagain(mouse.X, mouse.Y);
+                if (againOn == 1)
                 {
                     Initialize();
                     perder = true;
@@ -285,8 +285,8 @@ namespace WindowsGame6
             // false.
             if (mouse.LeftButton == ButtonState.Pressed)
             {
-                int resetOn = clicstart(mouse.X, mouse.Y);
-                if (resetOn == 1)
+                int startOn = clicstart(mouse.X, mouse.Y);
+                if (startOn == 1)
                 {
                     inicia = false;
                 }
