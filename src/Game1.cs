@@ -44,7 +44,7 @@ namespace WindowsGame6
         /// True while play is allowed; set false on win or time-out, which freezes moves until play
         /// again is clicked.
         /// </summary>
-        bool perder = true;
+        bool jugando = true;
 
         public Game1()
         {
@@ -165,11 +165,11 @@ namespace WindowsGame6
                 if (againOn == 1)
                 {
                     Initialize();
-                    perder = true;
+                    jugando = true;
                 }
 
             }
-            if (perder == true)
+            if (jugando == true)
             {
 
                 // Advances x by 2 for each pixel of width, so the koopa jumps about two screen
@@ -281,7 +281,7 @@ namespace WindowsGame6
 
             double vartiempo;
 
-            // The start button is tested in Draw, not Update, so it works even while perder is
+            // The start button is tested in Draw, not Update, so it works even while jugando is
             // false.
             if (mouse.LeftButton == ButtonState.Pressed)
             {
@@ -341,13 +341,13 @@ namespace WindowsGame6
                 if (gameover == 0)
                     spriteBatch.DrawString(fuente, "" + vartiempo, whr, Color.White);
 
-                // Time-out check lives in Draw; it stops play by clearing perder, which Update
+                // Time-out check lives in Draw; it stops play by clearing jugando, which Update
                 // reads next frame.
                 if (vartiempo == 0)
                 {
                     spriteBatch.DrawString(fuente, "Game Over", new Vector2(350, 300), Color.White);
                     gameover = 1;
-                    perder = false;
+                    jugando = false;
                 }
                 // Win is both teams fully swapped; the gap slot 3 is not checked because it must
                 // be the only 0 left.
@@ -357,7 +357,7 @@ namespace WindowsGame6
                     // Clearing after the text was queued wipes only what was drawn before End, so
                     // the win screen is black with the queued sprites and text still drawn.
                     GraphicsDevice.Clear(Color.Black);
-                    perder = false;
+                    jugando = false;
                     gameover = 1;
                 }
             }

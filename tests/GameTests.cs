@@ -75,7 +75,7 @@ public class GameTests
         {
             Press(game, 375, 405);
             Solve(game);
-            Assert.False(Get<bool>(game, "perder"));
+            Assert.False(Get<bool>(game, "jugando"));
             Press(game, 450, 125);
             Assert.Equal(Board, Get<int[]>(game, "arr"));
             Assert.True(Get<double>(game, "tiempo") < 1);
@@ -93,7 +93,7 @@ public class GameTests
             Press(game, 375, 405);
             Solve(game);
             Assert.Equal(Swapped, Get<int[]>(game, "arr"));
-            Assert.False(Get<bool>(game, "perder"));
+            Assert.False(Get<bool>(game, "jugando"));
             Assert.Equal(1, Get<int>(game, "gameover"));
             Press(game, 85, 190);
             Assert.Equal(Swapped, Get<int[]>(game, "arr"));
@@ -111,7 +111,7 @@ public class GameTests
                 Thread.Sleep(100);
             Assert.Equal(1, Get<int>(game, "gameover"));
             Assert.True(Get<double>(game, "tiempo") >= 60);
-            Assert.False(Get<bool>(game, "perder"));
+            Assert.False(Get<bool>(game, "jugando"));
             Slot(game, 2);
             Assert.Equal(Board, Get<int[]>(game, "arr"));
         });
