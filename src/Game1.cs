@@ -18,7 +18,7 @@ namespace WindowsGame6
         Texture2D koopa;
         Color color = Color.White;
         Color color2 = Color.White;
-        Rectangle strt = new Rectangle(250, 400, 250, 50);
+        Rectangle rstart = new Rectangle(250, 400, 250, 50);
         /// <summary>
         /// Board state per slot: 1 is a left-team figure, 2 a right-team figure, 0 the single gap.
         /// Always exactly one 0 while play runs.
@@ -143,7 +143,7 @@ namespace WindowsGame6
         int clicstart(int xmouse, int ymouse)
         {
             Rectangle mouserec = new Rectangle(xmouse, ymouse, 1, 1);
-            if (mouserec.Intersects(strt))
+            if (mouserec.Intersects(rstart))
             {
                 
                     return 1;
@@ -296,7 +296,7 @@ namespace WindowsGame6
             {
                
                 spriteBatch.Draw(instrucciones, new Rectangle(0, 0,graphics.GraphicsDevice.Viewport.Width, graphics.GraphicsDevice.Viewport.Height), Color.White);
-                spriteBatch.Draw(start, strt, color);
+                spriteBatch.Draw(start, rstart, color);
                 // Fixed value so the countdown display and the zero check never fire on the
                 // instructions screen.
                 vartiempo = 61;
@@ -335,11 +335,11 @@ namespace WindowsGame6
                     }
 
                 }
-                Vector2 whr = new Vector2(graphics.GraphicsDevice.Viewport.Width - 125, 0);
+                Vector2 postiempo = new Vector2(graphics.GraphicsDevice.Viewport.Width - 125, 0);
                 // The timer text disappears once gameover is set and stays hidden until Initialize
                 // clears it.
                 if (gameover == 0)
-                    spriteBatch.DrawString(fuente, "" + vartiempo, whr, Color.White);
+                    spriteBatch.DrawString(fuente, "" + vartiempo, postiempo, Color.White);
 
                 // Time-out check lives in Draw; it stops play by clearing jugando, which Update
                 // reads next frame.
