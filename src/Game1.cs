@@ -214,7 +214,6 @@ namespace WindowsGame6
                         else
                         {
                             // Right-team figures mirror the rule and only move left.
-                            onclic = clicEn(mouse.X, mouse.Y);
                             if (onclic >= 0 && arr[onclic] == 2)
                             {
                                 if (onclic - 1 >= 0 && arr[onclic - 1] == 0)
